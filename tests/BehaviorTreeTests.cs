@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The stand-in's Time and Input are static and Debug.Log writes to the console.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds nodes on an NPC whose NPCAction answers their messages, and reads what Debug.Log wrote.
+/// </summary>
+public class Scene
+{
+    public readonly GameObject npc = new GameObject();
+
+    public Scene()
+    {
+        npc.AddComponent<NPCAction>();
+    }
+
+    public ActionNode Action(string functionName)
+    {
+        ActionNode node = npc.AddComponent<ActionNode>();
+        node.eventReceiver = npc;
+        node.functionName = functionName;
+        return node;
+    }
+
+    public List<BehaviorTreeNode> Actions(params string[] functionNames)
+    {
+        return new List<BehaviorTreeNode>(Array.ConvertAll(functionNames, Action));
+    }
+
+    /// <summary>
+    /// Plays a frame with these keys down, then runs the node: its status, then each line that
+    /// Debug.Log wrote.
+    /// </summary>
+    public static string Run(BehaviorTreeNode node, params KeyCode[] keys)
+    {
+        Engine.Frame(0, keys);
+        RunStatus status = RunStatus.Success;
+        string[] logged = Logged(() => status = node.Run());
+        return status + string.Concat(Array.ConvertAll(logged, line => ", " + line));
+    }
+
+    public static string[] Logged(Action play)
+    {
+        TextWriter console = Console.Out;
+        StringWriter writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            play();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return writer.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+    }
+}
+
+public class BehaviorTreeRootTests
+{
+    [Theory]
+    [InlineData(0, new[] { 1, 1, 1, 1, 1, 1 })]
+    [InlineData(3, new[] { 0, 0, 1, 0, 0, 1 })]
+    public void RunsItsChildrenEveryUpdatePerFrameThFrame(int updatePerFrame, int[] expected)
+    {
+        Scene scene = new Scene();
+        BehaviorTreeRoot root = scene.npc.AddComponent<BehaviorTreeRoot>();
+        root.updatePerFrame = updatePerFrame;
+        root.childList = scene.Actions("AddHP1");
+
+        int[] runs = Array.ConvertAll(expected, _ => Scene.Logged(() => Engine.Frame(1, new KeyCode[0], scene.npc)).Length);
+
+        Assert.Equal(expected, runs);
+    }
+}
+
+public class ConditionAndActionNodeTests
+{
+    [Fact]
+    public void TheReceiversHandlerDecidesTheStatus()
+    {
+        Scene scene = new Scene();
+        ConditionNode condition = scene.npc.AddComponent<ConditionNode>();
+        condition.eventReceiver = scene.npc;
+        condition.functionName = "ConditionDie";
+
+        Assert.Equal("Failure", Scene.Run(condition));
+        Assert.Equal("Success, ConditionDie: RunStatus=Success", Scene.Run(condition, KeyCode.D));
+        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(scene.Action("Patrol")));
+    }
+
+    [Fact]
+    public void AMissingHandlerLeavesTheStatusAsItWas()
+    {
+        ActionNode action = new Scene().Action("ConditionDie");
+        Scene.Run(action);
+
+        action.functionName = "NoSuchHandler";
+
+        Assert.Equal("Failure", Scene.Run(action, KeyCode.D));
+    }
+}
+
+public class WithPreconditionTests
+{
+    [Fact]
+    public void RunsTheActionOnlyWhenThePreconditionSucceeds()
+    {
+        Scene scene = new Scene();
+        WithPrecondition node = scene.npc.AddComponent<WithPrecondition>();
+        node.eventReceiver = scene.npc;
+        node.functionName = "PreconditionPatrol";
+        node.actionNode = scene.Action("Patrol");
+
+        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(node, KeyCode.P));
+        Assert.Equal("Failure", Scene.Run(node));
+        node.functionName = "NoSuchHandler";
+        Assert.Equal("Failure", Scene.Run(node, KeyCode.P));
+    }
+}
+
+public class SequenceNodeTests
+{
+    [Fact]
+    public void NormalSequenceStopsAtTheFirstFailureAndResumesAtARunningChild()
+    {
+        Scene scene = new Scene();
+        SequenceNode node = scene.npc.AddComponent<SequenceNode>();
+        node.childList = scene.Actions("AddHP1", "ConditionDie", "AddHP2");
+
+        Assert.Equal("Failure, AddHP1", Scene.Run(node));
+        node.childList = scene.Actions("AddHP1", "Patrol", "AddHP2");
+        Assert.Equal("Running, AddHP1, Patrol: RunStatus=Running", Scene.Run(node));
+        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(node));
+    }
+
+    [Fact]
+    public void RandomSequenceRunsEveryChild()
+    {
+        Scene scene = new Scene();
+        SequenceNode node = scene.npc.AddComponent<SequenceNode>();
+        node.sequenceType = SequenceNode.SequenceType.RandomSequence;
+        node.childList = scene.Actions("AddHP1", "AddHP2", "AddHP3");
+
+        string[] run = Scene.Run(node).Split(", ");
+
+        Array.Sort(run);
+        Assert.Equal(new[] { "AddHP1", "AddHP2", "AddHP3", "Success" }, run);
+    }
+}
+
+public class SelectorNodeTests
+{
+    [Fact]
+    public void NormalSelectorStopsAtTheFirstSuccessResumesAtARunningChildAndFailsWhenAllFail()
+    {
+        Scene scene = new Scene();
+        SelectorNode node = scene.npc.AddComponent<SelectorNode>();
+        node.childList = scene.Actions("ConditionDie", "AddHP1", "AddHP2");
+
+        Assert.Equal("Success, AddHP1", Scene.Run(node));
+        node.childList = scene.Actions("ConditionDie", "ConditionRelive");
+        Assert.Equal("Failure", Scene.Run(node));
+        node.childList = scene.Actions("ConditionDie", "Patrol");
+        Scene.Run(node);
+        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(node, KeyCode.D));
+    }
+
+    [Fact]
+    public void WeightRandomSequenceRunsChildrenUntilOneSucceeds()
+    {
+        Scene scene = new Scene();
+        SelectorNode node = scene.npc.AddComponent<SelectorNode>();
+        node.selectorType = SelectorNode.SelectorType.WeightRandomSequence;
+        node.childList = scene.Actions("ConditionDie", "AddHP1", "AddHP2");
+
+        Assert.Matches("^Success, AddHP[12]$", Scene.Run(node));
+    }
+}
+
+public class ParallelNodeTests
+{
+    private static ParallelNode Parallel(ParallelNode.Strategy strategy, params string[] functionNames)
+    {
+        Scene scene = new Scene();
+        ParallelNode node = scene.npc.AddComponent<ParallelNode>();
+        node.strategy = strategy;
+        node.childList = scene.Actions(functionNames);
+        return node;
+    }
+
+    [Fact]
+    public void SequenceRunsAllChildrenAndFailsOnAFailure()
+    {
+        Assert.Equal("Failure, AddHP1, AddHP2", Scene.Run(Parallel(ParallelNode.Strategy.Sequence, "AddHP1", "ConditionDie", "AddHP2")));
+    }
+
+    [Fact]
+    public void SuccessAllCountsRunningAsNoFailure()
+    {
+        Assert.Equal("Success, AddHP1, Patrol: RunStatus=Running", Scene.Run(Parallel(ParallelNode.Strategy.SuccessAll, "AddHP1", "Patrol")));
+        Assert.Equal("Failure, AddHP1", Scene.Run(Parallel(ParallelNode.Strategy.SuccessAll, "AddHP1", "ConditionDie")));
+    }
+
+    [Fact]
+    public void HybirdNeedsHybirdCountChildrenWithTheHybirdStatus()
+    {
+        ParallelNode node = Parallel(ParallelNode.Strategy.Hybird, "Patrol", "AddHP1", "Escape");
+        node.hybird = RunStatus.Running;
+        node.hybirdCount = 2;
+
+        Assert.Equal("Success, Patrol: RunStatus=Running, AddHP1, Escape: RunStatus=Running", Scene.Run(node));
+        node.childList.RemoveAt(2);
+        Assert.Equal("Failure, Patrol: RunStatus=Running, AddHP1", Scene.Run(node));
+    }
+}
+
+public class WaitNodeTests
+{
+    [Fact]
+    public void RunsItsChildThenFailsUntilWaitSecondHasPassed()
+    {
+        Scene scene = new Scene();
+        WaitNode node = scene.npc.AddComponent<WaitNode>();
+        node.waitSecond = 1;
+        node.node = scene.Action("AddHP1");
+        string[] runs = Array.ConvertAll(new[] { 1, 0.5f, 0.5f }, step =>
+        {
+            Engine.Frame(step, new KeyCode[0]);
+            return Scene.Run(node);
+        });
+
+        Assert.Equal(new[] { "Success, AddHP1", "Failure", "Success, AddHP1" }, runs);
+    }
+}
