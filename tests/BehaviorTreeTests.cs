@@ -61,6 +61,25 @@ public class Scene
     }
 }
 
+public class ExampleTests
+{
+    [Fact]
+    public void PlaysTheNpcsTreeOneFrameALine()
+    {
+        TextReader input = Console.In;
+        Console.SetIn(new StringReader("p\n\nr\n"));
+        try
+        {
+            Assert.Equal(new[] { "Patrol: RunStatus=Running", "ConditionRelive: RunStatus=Success", "AddHP1", "AddHP2", "AddHP3" },
+                Scene.Logged(Program.Main));
+        }
+        finally
+        {
+            Console.SetIn(input);
+        }
+    }
+}
+
 public class BehaviorTreeRootTests
 {
     [Theory]
