@@ -74,9 +74,8 @@ public class ParallelNode : BehaviorTreeNode
 
     private RunStatus Selector()
     {
-        // This starts at Success and is only ever set to Success, so Selector always reports
-        // Success whatever the children return.
-        RunStatus runStatus = RunStatus.Success;
+        // Failure unless a child returned Success.
+        RunStatus runStatus = RunStatus.Failure;
         for (int index = 0; index < childList.Count; index++)
         {
             if (childList[index].Run() == RunStatus.Success)
@@ -87,14 +86,13 @@ public class ParallelNode : BehaviorTreeNode
 
     private RunStatus FailureAll()
     {
-        // Success is returned only when no child succeeded; a Running child does not count as a
-        // success.
-        RunStatus runStatus = RunStatus.Success;
+        // Failure unless a child returned Success; a Running child does not count as a success.
+        RunStatus runStatus = RunStatus.Failure;
 
         for (int index = 0; index < childList.Count; index++)
         {
             if (childList[index].Run() == RunStatus.Success)
-                runStatus = RunStatus.Failure;
+                runStatus = RunStatus.Success;
         }
         return runStatus;
     }

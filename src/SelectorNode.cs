@@ -54,25 +54,27 @@ public class SelectorNode : BehaviorTreeNode
         if (CurrentNodeRunning())
             return;
 
-        // The sum starts from -1, so the children's weights 3, 5 and 2 give 9, not 10; it is
-        // computed once and never updated when weights change.
+        // The sum is computed once and never updated when weights change.
         if (weightSum == -1)
+        {
+            weightSum = 0;
             for (int index = 0; index < childList.Count; index++)
                 weightSum += childList[index].weight;
+        }
 
         System.Random random = new System.Random();
         // Next throws if weightSum is negative, and its result is always below weightSum.
         int value = random.Next(weightSum);
         int tempIndex = -1;
+        int total = 0;
 
         for (int index = 0; index < childList.Count; index++)
         {
-            // Each child's own weight is compared with the random value; the weights are not added
-            // up as it goes.
-            if (value <= childList[index].weight)
+            // The first child whose running total of weights passes the random value is chosen.
+            total += childList[index].weight;
+            if (value < total)
             {
-                // This tests the status left over from the previous run, not the status of the
-                // chosen child; that child is not run here.
+                runStatus = childList[index].Run();
                 if (runStatus == RunStatus.Success)
                 {
                     currentIndex = 0;

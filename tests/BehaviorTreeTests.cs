@@ -191,6 +191,21 @@ public class SelectorNodeTests
     }
 
     [Fact]
+    public void WeightRandomSelectorRunsTheWeightedChildThenTheOthersWhenItFails()
+    {
+        Scene scene = new Scene();
+        SelectorNode node = scene.npc.AddComponent<SelectorNode>();
+        node.selectorType = SelectorNode.SelectorType.WeightRandomSelector;
+        node.childList = scene.Actions("ConditionDie", "AddHP1", "ConditionDie");
+        node.childList[1].weight = 5;
+
+        Assert.Equal("Success, AddHP1", Scene.Run(node));
+        node.childList = scene.Actions("ConditionRelive", "ConditionDie", "AddHP1");
+        node.childList[1].weight = 5;
+        Assert.Equal("Success, AddHP1", Scene.Run(node));
+    }
+
+    [Fact]
     public void WeightRandomSequenceRunsChildrenUntilOneSucceeds()
     {
         Scene scene = new Scene();
@@ -217,6 +232,16 @@ public class ParallelNodeTests
     public void SequenceRunsAllChildrenAndFailsOnAFailure()
     {
         Assert.Equal("Failure, AddHP1, AddHP2", Scene.Run(Parallel(ParallelNode.Strategy.Sequence, "AddHP1", "ConditionDie", "AddHP2")));
+    }
+
+    [Theory]
+    [InlineData(ParallelNode.Strategy.Selector)]
+    [InlineData(ParallelNode.Strategy.FailureAll)]
+    public void SelectorAndFailureAllFailUnlessAChildSucceeds(ParallelNode.Strategy strategy)
+    {
+        Assert.Equal("Failure", Scene.Run(Parallel(strategy, "ConditionDie", "ConditionRelive")));
+        Assert.Equal("Failure, Patrol: RunStatus=Running", Scene.Run(Parallel(strategy, "Patrol", "ConditionDie")));
+        Assert.Equal("Success, AddHP1", Scene.Run(Parallel(strategy, "ConditionDie", "AddHP1")));
     }
 
     [Fact]
