@@ -101,27 +101,19 @@ public class BehaviorTreeRootTests
 public class ConditionAndActionNodeTests
 {
     [Fact]
-    public void TheReceiversHandlerDecidesTheStatus()
+    public void TheReceiversHandlerDecidesTheStatusAndAMissingOneLeavesItAsItWas()
     {
         Scene scene = new Scene();
         ConditionNode condition = scene.npc.AddComponent<ConditionNode>();
         condition.eventReceiver = scene.npc;
         condition.functionName = "ConditionDie";
+        ActionNode action = scene.Action("Patrol");
 
         Assert.Equal("Failure", Scene.Run(condition));
         Assert.Equal("Success, ConditionDie: RunStatus=Success", Scene.Run(condition, KeyCode.D));
-        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(scene.Action("Patrol")));
-    }
-
-    [Fact]
-    public void AMissingHandlerLeavesTheStatusAsItWas()
-    {
-        ActionNode action = new Scene().Action("ConditionDie");
-        Scene.Run(action);
-
+        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(action));
         action.functionName = "NoSuchHandler";
-
-        Assert.Equal("Failure", Scene.Run(action, KeyCode.D));
+        Assert.Equal("Running", Scene.Run(action));
     }
 }
 
@@ -136,8 +128,8 @@ public class WithPreconditionTests
         node.functionName = "PreconditionPatrol";
         node.actionNode = scene.Action("Patrol");
 
-        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(node, KeyCode.P));
         Assert.Equal("Failure", Scene.Run(node));
+        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(node, KeyCode.P));
         node.functionName = "NoSuchHandler";
         Assert.Equal("Failure", Scene.Run(node, KeyCode.P));
     }

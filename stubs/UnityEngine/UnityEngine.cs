@@ -55,7 +55,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            foreach (MonoBehaviour component in components.ToArray())
+            foreach (MonoBehaviour component in components)
             {
                 foreach (MethodInfo method in component.GetType().GetMethods(flags))
                 {
