@@ -23,9 +23,8 @@ public class SelectorNode : BehaviorTreeNode
     #region 主方法
     public override RunStatus Run()
     {
-        // A null child list counts as Success, but an empty list leaves the status from the
-        // previous run unchanged.
-        if (childList == null)
+        // A null or empty child list counts as Success.
+        if (childList == null || childList.Count == 0)
             return RunStatus.Success;
 
         switch (selectorType)
@@ -120,9 +119,9 @@ public class SelectorNode : BehaviorTreeNode
     {
         if (runStatus == RunStatus.Running)
         {
-            // The child that was left running is run again before any new choice is made.
+            // The child that was left running is run again; only its failure leads to a new choice.
             runStatus = childList[currentIndex].Run();
-            if (runStatus == RunStatus.Running)
+            if (runStatus != RunStatus.Failure)
                 return true;
         }
         return false;

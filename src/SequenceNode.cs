@@ -19,7 +19,7 @@ public class SequenceNode : BehaviorTreeNode
     #region 主体方法
     public override RunStatus Run()
     {
-        if (childList == null)
+        if (childList == null || childList.Count == 0)
             return RunStatus.Success;
 
         // Shuffling only when not running keeps currentIndex pointing at the same child.
@@ -33,8 +33,6 @@ public class SequenceNode : BehaviorTreeNode
     private void IterateChilds()
     {
 
-        // With an empty list nothing runs and runStatus stays as it was, so an empty sequence does
-        // not report Success.
         for (int index = currentIndex; index < childList.Count; index++)
         {
             //子节点的返回值

@@ -186,14 +186,29 @@ public class SelectorNodeTests
     public void WeightRandomSelectorRunsTheWeightedChildThenTheOthersWhenItFails()
     {
         Scene scene = new Scene();
-        SelectorNode node = scene.npc.AddComponent<SelectorNode>();
-        node.selectorType = SelectorNode.SelectorType.WeightRandomSelector;
-        node.childList = scene.Actions("ConditionDie", "AddHP1", "ConditionDie");
-        node.childList[1].weight = 5;
+        SelectorNode node = Weighted(scene, new[] { 0, 5, 0 }, "ConditionDie", "AddHP1", "ConditionDie");
 
         Assert.Equal("Success, AddHP1", Scene.Run(node));
         node.childList = scene.Actions("ConditionRelive", "ConditionDie", "AddHP1");
         node.childList[1].weight = 5;
+        Assert.Equal("Success, AddHP1", Scene.Run(node));
+        Assert.Equal("Success, AddHP1", Scene.Run(Weighted(scene, new[] { 0, 0 }, "ConditionDie", "AddHP1")));
+
+        node = Weighted(scene, new[] { 1, 1 }, "AddHP1", "AddHP2");
+        HashSet<string> runs = new HashSet<string>();
+        for (int run = 0; run < 100; run++)
+            runs.Add(Scene.Run(node));
+        Assert.Equal(2, runs.Count);
+    }
+
+    [Fact]
+    public void WeightRandomSelectorStopsWhenItsResumedChildSucceeds()
+    {
+        Scene scene = new Scene();
+        SelectorNode node = Weighted(scene, new[] { 1, 0 }, "Patrol", "AddHP2");
+
+        Assert.Equal("Running, Patrol: RunStatus=Running", Scene.Run(node));
+        ((ActionNode)node.childList[0]).functionName = "AddHP1";
         Assert.Equal("Success, AddHP1", Scene.Run(node));
     }
 
@@ -206,6 +221,16 @@ public class SelectorNodeTests
         node.childList = scene.Actions("ConditionDie", "AddHP1", "AddHP2");
 
         Assert.Matches("^Success, AddHP[12]$", Scene.Run(node));
+    }
+
+    private static SelectorNode Weighted(Scene scene, int[] weights, params string[] functionNames)
+    {
+        SelectorNode node = scene.npc.AddComponent<SelectorNode>();
+        node.selectorType = SelectorNode.SelectorType.WeightRandomSelector;
+        node.childList = scene.Actions(functionNames);
+        for (int index = 0; index < weights.Length; index++)
+            node.childList[index].weight = weights[index];
+        return node;
     }
 }
 
