@@ -189,8 +189,7 @@ public class SelectorNodeTests
         SelectorNode node = Weighted(scene, new[] { 0, 5, 0 }, "ConditionDie", "AddHP1", "ConditionDie");
 
         Assert.Equal("Success, AddHP1", Scene.Run(node));
-        node.childList = scene.Actions("ConditionRelive", "ConditionDie", "AddHP1");
-        node.childList[1].weight = 5;
+        node = Weighted(scene, new[] { 0, 5, 0 }, "ConditionRelive", "ConditionDie", "AddHP1");
         Assert.Equal("Success, AddHP1", Scene.Run(node));
         Assert.Equal("Success, AddHP1", Scene.Run(Weighted(scene, new[] { 0, 0 }, "ConditionDie", "AddHP1")));
 
